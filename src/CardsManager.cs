@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Awards random cards from a chest and keeps per-card counts in PlayerPrefs under "Card" plus the
@@ -94,6 +93,9 @@ public class CardsManager : MonoBehaviour
         // Waits for the chest to open. 1.6 + 0.2 + 2.7 gives about 4.5 seconds per card.
         yield return new WaitForSeconds(1.6f);
         Cards[card].SetActive(true);
+        int x = PlayerPrefs.GetInt("Card" + card);
+        x++;
+        PlayerPrefs.SetInt("Card" + card, x);
 
         yield return new WaitForSeconds(0.2f);
         Chest.transform.GetChild(0).GetComponent<Animator>().SetBool("open", false);
@@ -114,11 +116,6 @@ public class CardsManager : MonoBehaviour
             BtnOnChestCanvas.SetActive(true);
             UpdateStatus();
         }
-        // The draw is saved only when its display ends, after the next draw has already been
-        // rolled.
-        int x = PlayerPrefs.GetInt("Card" + card);
-        x++;
-        PlayerPrefs.SetInt("Card" + card, x);
 
     }
 
@@ -137,7 +134,7 @@ public class CardsManager : MonoBehaviour
                     CheckForReward(i);
                 CardCollectionCompletedEffect[i].gameObject.SetActive(true);
             }
-            else
+            else if (CardsNoOfCurrentCard < MaxCardsNeeded[i])
                 CardCollectionCompletedEffect[i].gameObject.SetActive(false);
 
 
