@@ -111,21 +111,20 @@ public class JobsTests
     {
         var scene = Play();
         Fill(1);
+        void Shows(bool game)
+        {
+            Assert.Equal(!game, scene.Cards.InfoPanel.activeSelf);
+            Assert.Equal(game, scene.Quests.MainCanvas.activeSelf);
+            Assert.Equal(game, scene.Quests.mapPnl.enabled);
+            Assert.Equal(game ? "Player" : "Untagged", scene.Player.tag);
+            Assert.True(scene.Cards.CardCollectionCompletedEffect[0].activeSelf);
+        }
         for (int i = 0; i < 2; i++)
         {
             scene.Cards.OpenCardsCanvas();
-            Assert.True(scene.Cards.InfoPanel.activeSelf);
-            Assert.False(scene.Quests.MainCanvas.activeSelf);
-            Assert.False(scene.Quests.mapPnl.enabled);
-            Assert.Equal("Untagged", scene.Player.tag);
-            Assert.True(scene.Cards.CardCollectionCompletedEffect[0].activeSelf);
-
+            Shows(false);
             scene.Cards.CloseCanvas();
-            Assert.False(scene.Cards.InfoPanel.activeSelf);
-            Assert.True(scene.Quests.MainCanvas.activeSelf);
-            Assert.True(scene.Quests.mapPnl.enabled);
-            Assert.Equal("Player", scene.Player.tag);
-            Assert.True(scene.Cards.CardCollectionCompletedEffect[0].activeSelf);
+            Shows(true);
         }
         Assert.Equal(200, scene.Status.maxHealth);
     }
