@@ -23,7 +23,7 @@ public class QuestManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Untagging the player while a cards screen is up keeps it from being found as the player.
+    /// The cards screens untag the player while they are up, and tag it again when they close.
     /// </summary>
     public void TagPlayer(bool tagged)
     {
