@@ -93,9 +93,7 @@ public class CardsManager : MonoBehaviour
         // Waits for the chest to open. 1.6 + 0.2 + 2.7 gives about 4.5 seconds per card.
         yield return new WaitForSeconds(1.6f);
         Cards[card].SetActive(true);
-        int x = PlayerPrefs.GetInt("Card" + card);
-        x++;
-        PlayerPrefs.SetInt("Card" + card, x);
+        PlayerPrefs.SetInt("Card" + card, PlayerPrefs.GetInt("Card" + card) + 1);
 
         yield return new WaitForSeconds(0.2f);
         Chest.transform.GetChild(0).GetComponent<Animator>().SetBool("open", false);
@@ -126,16 +124,16 @@ public class CardsManager : MonoBehaviour
             int CardsNoOfCurrentCard = PlayerPrefs.GetInt("Card" + i);
             // Shows progress, for example "2 / 5".
             CardsInfo[i].text = CardsNoOfCurrentCard.ToString() + " / " + MaxCardsNeeded[i].ToString();
-            if (CardsNoOfCurrentCard >= MaxCardsNeeded[i] && !CardCollectionCompletedEffect[i].gameObject.activeSelf)
+            if (CardsNoOfCurrentCard >= MaxCardsNeeded[i] && !CardCollectionCompletedEffect[i].activeSelf)
             {
                 // The "R" flag keeps the reward one-time across sessions, where the effect starts
                 // inactive again.
                 if (PlayerPrefs.GetInt("R" + i) != 1)
                     CheckForReward(i);
-                CardCollectionCompletedEffect[i].gameObject.SetActive(true);
+                CardCollectionCompletedEffect[i].SetActive(true);
             }
             else if (CardsNoOfCurrentCard < MaxCardsNeeded[i])
-                CardCollectionCompletedEffect[i].gameObject.SetActive(false);
+                CardCollectionCompletedEffect[i].SetActive(false);
 
 
 
@@ -177,9 +175,9 @@ public class CardsManager : MonoBehaviour
     }
 
 
-    void CheckForReward(int x)
+    void CheckForReward(int card)
     {
-        switch (x)
+        switch (card)
         {
             case 0:
                 {

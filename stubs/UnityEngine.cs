@@ -41,7 +41,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform;
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
