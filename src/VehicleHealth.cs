@@ -16,11 +16,11 @@ public class VehicleHealth : MonoBehaviour
 
     private int maxHealth = 100;
 
-    private bool temp;
+    private bool destroyed;
 
     void Start()
     {
-        QM = FindObjectOfType(typeof(QuestManager)) as QuestManager;
+        QM = FindObjectOfType<QuestManager>();
         // Every instance starts at 100, overriding any Health set in the Inspector.
         Health = maxHealth;
         if (PointingTarget && PointingTarget.GetComponent<AudioSource>())
@@ -35,9 +35,9 @@ public class VehicleHealth : MonoBehaviour
         {
             // Latches on the first call with Health at or below zero, so collapse, rewards and
             // mission count happen only once however often this is called afterwards.
-            if (temp == false)
+            if (destroyed == false)
             {
-                temp = true;
+                destroyed = true;
 
                 if (this.tag == "Building")
                 {
@@ -47,7 +47,7 @@ public class VehicleHealth : MonoBehaviour
 
                     if (QuestManager.ins.DustStorm)
                     {
-                        GameObject dustStorm = Instantiate(QuestManager.ins.DustStorm, transform.position, Quaternion.identity) as GameObject;
+                        GameObject dustStorm = Instantiate(QuestManager.ins.DustStorm, transform.position, Quaternion.identity);
                         dustStorm.SetActive(true);
                         Destroy(dustStorm, 5);
                     }
@@ -111,7 +111,7 @@ public class VehicleHealth : MonoBehaviour
                         }
                         // Integer Random.Range excludes its upper bound, so a vehicle gives 30 to
                         // 59 experience.
-                        QM.GainExp(UnityEngine.Random.Range(30, 60));
+                        QM.GainExp(Random.Range(30, 60));
                         QM.CheckQuestProgress();
                     }
                 }

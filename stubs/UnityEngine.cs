@@ -15,21 +15,21 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o != null && !o.destroyed;
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var source = (GameObject)original;
+            var source = original as GameObject;
             var copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
             copy.SetActive(source.activeSelf);
             foreach (var c in source.components.Skip(1))
                 copy.Add((Component)c.MemberwiseClone());
             copy.transform.position = position;
-            return copy;
+            return copy as T;
         }
 
         public static void Destroy(Object obj, float t) => Engine.Later(t, obj.DestroyNow);
 
-        public static Object FindObjectOfType(Type type) =>
-            GameObject.all.SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+        public static T FindObjectOfType<T>() where T : Object =>
+            GameObject.all.SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
         internal virtual void DestroyNow() => destroyed = true;
     }
