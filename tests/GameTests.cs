@@ -7,9 +7,9 @@ using Xunit;
 /// The engine, PlayerPrefs and the managers' ins are static: one class, so its tests run one at a
 /// time, each on a new scene with empty PlayerPrefs.
 /// </summary>
-public class JobsTests
+public class GameTests
 {
-    public JobsTests()
+    public GameTests()
     {
         Engine.NewScene();
         PlayerPrefs.DeleteAll();
